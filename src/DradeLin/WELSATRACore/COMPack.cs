@@ -101,8 +101,8 @@ namespace DradeLin.WELSATRACore
             if (ComWriteData != null)
             {
                 // The first due time of 0 sends the frame at once. The period then makes each
-                // later tick a retry. For example, with 3000 and ReSendCnt 3 there are up to four
-                // sends over about 9 s before event 11.
+                // later tick a retry. For example, with 3000 and ReSendCnt 3 there are three sends,
+                // at 0, 3 and 6 s, before event 11 at about 9 s.
                 ComWriteTimer.Change(0, resendt);
             }
         }

@@ -154,6 +154,8 @@ namespace DradeLin.WELSATRACore
         /// instance key containing "#", then the "Control" subkey under that, and returns its
         /// Linked value. Returns 0 when the class key or the device is absent. Returns 0xFF when
         /// the device is listed but no Control subkey is found.
+        /// Key names are matched without regard to case, as in the registry itself; Mono gives them
+        /// in lower case.
         /// </summary>
         public static int GetUsbLinkedState()
         {
@@ -164,7 +166,7 @@ namespace DradeLin.WELSATRACore
                 string[] subSubKeyNames = RegKey.GetSubKeyNames();
                 foreach (string subKeyName in subSubKeyNames)    //遍历整个数组
                 {
-                    if (subKeyName.Contains("VID_0525&PID_A4A7"))     //判断子键的名称
+                    if (subKeyName.ToUpperInvariant().Contains("VID_0525&PID_A4A7"))     //判断子键的名称
                     {
                         RegistryKey key1 = RegKey.OpenSubKey(subKeyName, false);
                         if (key1 != null)
@@ -180,7 +182,7 @@ namespace DradeLin.WELSATRACore
                                         string[] deviceKeyNames1 = key2.GetSubKeyNames();
                                         foreach (string deviceKeyName1 in deviceKeyNames1)
                                         {
-                                            if (deviceKeyName1.Contains("Control"))
+                                            if (deviceKeyName1.ToUpperInvariant().Contains("CONTROL"))
                                             {
                                                 RegistryKey key3 = key2.OpenSubKey(deviceKeyName1, false);
                                                 int i = (int)key3.GetValue("Linked", "");
