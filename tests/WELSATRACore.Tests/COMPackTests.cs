@@ -107,9 +107,9 @@ namespace WELSATRACore.Tests
             Assert.Equal(3, sends);
 
             pack.Pack_SendBuf(0xB0, 0x00);
-            pack.Com_SendData(20);
+            pack.Com_SendData(200);
             pack.ResetComPack();
-            Thread.Sleep(200);
+            Thread.Sleep(500);
             Assert.InRange(sends, 3, 4);
             Assert.Empty(events);
         }

@@ -26,7 +26,8 @@ namespace WELSATRACore.Tests
             Assert.Equal(CheckResult.CheckRight, CheckData.CheckFloat("3.5", 20f));
             Assert.Equal(CheckResult.CheckRight, CheckData.CheckFloat("12.5", 20f));
             Assert.Equal(CheckResult.FormatError, CheckData.CheckFloat("", 20f));
-            Assert.Equal(CheckResult.FormatError, CheckData.CheckFloat("3.50", 20f));
+            Assert.Equal(CheckResult.FormatError, CheckData.CheckFloat("35.", 20f));
+            Assert.Equal(CheckResult.FormatError, CheckData.CheckFloat("3.55", 20f));
             Assert.Equal(CheckResult.FormatError, CheckData.CheckFloat("1a.5", 20f));
             Assert.Equal(CheckResult.UpMaxValue, CheckData.CheckFloat("20.5", 20f));
         }

@@ -11,7 +11,7 @@ namespace DradeLin.WELSATRACore
     {
         private const int BagImageSize = 512;
 
-        public string appFirmWare = "";
+        public string appFirmWare;
         public byte appProductCategory;
         public byte appProductSubCategory;
         public byte appHardVersion;
@@ -23,7 +23,7 @@ namespace DradeLin.WELSATRACore
         public byte AppCommandType;
         public string AppUpdataPort;
 
-        private byte[] appBinFile = new byte[0];
+        private byte[] appBinFile;
         private uint selectedBag;
 
         /// <summary>
