@@ -62,13 +62,14 @@ namespace WELSATRACore.Tests
         }
 
         [Fact]
-        public void ChangedByteOrWrongTitleIsRefused()
+        public void ChangedByteWrongTitleOrUnknownTagIsRefused()
         {
             string path = Write("WELSATRA_V1.1");
             byte[] file = File.ReadAllBytes(path);
             file[340] ^= 1;
             Load(Save(file), false, false);
             Load(Write("WELSATRA_V1.1", title: "Other Firmware"), false, false);
+            Load(Write("WELSATRA_V2.0"), false, false);
         }
 
         [Fact]

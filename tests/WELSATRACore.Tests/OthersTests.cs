@@ -37,6 +37,8 @@ namespace WELSATRACore.Tests
                 Assert.Equal(0, Others.GetUsbLinkedState());
                 Registry.LocalMachine.CreateSubKey(device + @"\#").Close();
                 Assert.Equal(0xFF, Others.GetUsbLinkedState());
+                Registry.LocalMachine.CreateSubKey(device + @"\#\Control").Close();
+                Assert.Equal(0, Others.GetUsbLinkedState());
                 using (RegistryKey control = Registry.LocalMachine.CreateSubKey(device + @"\#\Control"))
                 {
                     control.SetValue("Linked", 1, RegistryValueKind.DWord);

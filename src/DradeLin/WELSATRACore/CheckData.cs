@@ -25,8 +25,9 @@ namespace DradeLin.WELSATRACore
                     return CheckResult.FormatError;
                 }
             }
-            // maxvalue is inclusive, so "FF" with maxvalue 255 passes.
-            if (Convert.ToInt32(hexstr, 16) > maxvalue)
+            // maxvalue is inclusive, so "FF" with maxvalue 255 passes. Past eight digits, leading
+            // zeros aside, the value is above any int.
+            if (hexstr.TrimStart('0').Length > 8 || Convert.ToInt64(hexstr, 16) > maxvalue)
             {               
                 return CheckResult.UpMaxValue;
             }
@@ -54,7 +55,7 @@ namespace DradeLin.WELSATRACore
                     return CheckResult.FormatError;
                 }
             }
-            if (Convert.ToInt32(decimalstr) > maxvalue)
+            if (decimalstr.TrimStart('0').Length > 10 || Convert.ToInt64(decimalstr) > maxvalue)
             {               
                 return CheckResult.UpMaxValue;
             }
@@ -72,14 +73,14 @@ namespace DradeLin.WELSATRACore
         {
             if (decimalstr.Length == 3 )
             {
-               if (decimalstr.IndexOf(".") != 1)
+               if (decimalstr.IndexOf(".") != 1 || decimalstr.LastIndexOf(".") != 1)
                {
                    return CheckResult.FormatError;
                }
             }
             else if (decimalstr.Length == 4 )
             {
-                if (decimalstr.IndexOf(".") != 2)
+                if (decimalstr.IndexOf(".") != 2 || decimalstr.LastIndexOf(".") != 2)
                 {
                     return CheckResult.FormatError;
                 }
@@ -100,7 +101,7 @@ namespace DradeLin.WELSATRACore
                     return CheckResult.FormatError;
                 }
             }
-            if (Convert.ToSingle(decimalstr) > maxvalue)
+            if (Convert.ToSingle(decimalstr, System.Globalization.CultureInfo.InvariantCulture) > maxvalue)
             {               
                 return CheckResult.UpMaxValue;
             }

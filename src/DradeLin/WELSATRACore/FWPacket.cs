@@ -114,17 +114,18 @@ namespace DradeLin.WELSATRACore
 
 
         /// <summary>
-        /// Returns false on a wrong title, a bad length or a checksum mismatch. On success, Length,
-        /// EndAddress and BinFileByte describe the payload. The file starts with a 308-byte header,
-        /// then a 16-byte block whose text selects one of three formats.
+        /// Returns false on a wrong title, an unknown version tag, a bad length, a checksum mismatch
+        /// or a failed decryption. On success, Length, EndAddress and BinFileByte describe the
+        /// payload. The file starts with a 308-byte header, then a 16-byte block whose text selects
+        /// one of three formats.
         /// </summary>
         public bool GetFWPacket(bool isDecrypt)   // 是否需要解密
         {
-            FileStream fs = new FileStream(Fwpath, FileMode.Open, FileAccess.Read);
+            using FileStream fs = new FileStream(Fwpath, FileMode.Open, FileAccess.Read);
 
             uint totallen = (uint)fs.Length;
 
-            BinaryReader br = new BinaryReader(fs);
+            using BinaryReader br = new BinaryReader(fs);
 
             // Header layout: bytes 0..31 hold the title text, 32..35 the load address, 36..39 the
             // version, byte 45 the signed flag, and 48..307 the 260 bytes returned by ToBytes.
@@ -177,7 +178,7 @@ namespace DradeLin.WELSATRACore
                 // EndAddress is inclusive: address 0x1000 with Length 0x100 gives 0x10FF.
                 EndAddress = (AddressUint + Length) - 1;
 
-                if (Length + 4 + 308 > totallen)
+                if (Length + 4 + 308 + 4 > totallen)
                 {
                     Logger.Warn("固件装载错误！");
                     br.Close();
@@ -203,7 +204,11 @@ namespace DradeLin.WELSATRACore
 
                 // Decrypts in place, so the CRC word after the payload can only be read after this
                 // call.
-                AnalysisFirmWare_old(fwbin, (int)fwbinLen, fwbin);
+                if (!AnalysisFirmWare_old(fwbin, (int)fwbinLen, fwbin))
+                {
+                    Logger.Warn("固件装载错误！");
+                    return false;
+                }
 
                 BinFileByte = new byte[Length];
                 BinFileByte = fwbin.Take((int)Length).ToArray();
@@ -282,7 +287,11 @@ namespace DradeLin.WELSATRACore
                     // AES De-Encrpty
                     Length = BitConverter.ToUInt32(temp_fwInfo.Skip(0).Take(4).ToArray(), 0);   //固件大小
                     EndAddress = (AddressUint + Length) - 1;
-                    AnalysisFirmWare(BinFileByte, BinFileByte.Length, BinFileByte);
+                    if (!AnalysisFirmWare(BinFileByte, BinFileByte.Length, BinFileByte))
+                    {
+                        Logger.Warn("固件装载错误！");
+                        return false;
+                    }
                 }
             }
             else if (exinfo.Contains("WELSATRA_V1.1"))  // 1.1
@@ -336,8 +345,17 @@ namespace DradeLin.WELSATRACore
                     // AES De-Encrpty
                     Length = BitConverter.ToUInt32(temp_fwInfo.Skip(0).Take(4).ToArray(), 0);  // 固件大小
                     EndAddress = (AddressUint + Length) - 1;
-                    AnalysisFirmWare(BinFileByte, BinFileByte.Length, BinFileByte);
+                    if (!AnalysisFirmWare(BinFileByte, BinFileByte.Length, BinFileByte))
+                    {
+                        Logger.Warn("固件装载错误！");
+                        return false;
+                    }
                 }
+            }
+            else
+            {
+                Logger.Warn("固件装载错误！");
+                return false;
             }
 
             return true;

@@ -89,7 +89,7 @@ namespace DradeLin.WELSATRACore
             strver = "V";
             float fVer;
             fVer = ver / (float)10;
-            strver += fVer.ToString("0.0");
+            strver += fVer.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
             return strver;
         }
         /// <summary>
@@ -101,7 +101,7 @@ namespace DradeLin.WELSATRACore
             UInt16 uiver = 0;
             strver = strver.Remove(0, 1);
 
-            float floatVer = float.Parse(strver);
+            float floatVer = float.Parse(strver, System.Globalization.CultureInfo.InvariantCulture);
             floatVer *= 10;
             // Convert.ToUInt16 rounds rather than truncates, so a small float error in the product
             // does not lose a tenth.
@@ -142,7 +142,7 @@ namespace DradeLin.WELSATRACore
 
             for (int i = 0; i < returnBytes.Length; i++)
             {
-                returnBytes[i] = Convert.ToByte(hexString.Substring(i * 2, 2), 16);
+                returnBytes[i] = Convert.ToByte(hexString.Substring(i * 2, 2).Trim(), 16);
             }
 
 
@@ -152,15 +152,15 @@ namespace DradeLin.WELSATRACore
         /// <summary>
         /// Finds the first device subkey whose name contains the VID/PID text, then its first
         /// instance key containing "#", then the "Control" subkey under that, and returns its
-        /// Linked value. Returns 0 when the class key or the device is absent. Returns 0xFF when
-        /// the device is listed but no Control subkey is found.
+        /// Linked value, or 0 when it has none. Returns 0 when the class key or the device is
+        /// absent. Returns 0xFF when the device is listed but no Control subkey is found.
         /// Key names are matched without regard to case, as in the registry itself; Mono gives them
         /// in lower case.
         /// </summary>
         public static int GetUsbLinkedState()
         {
             RegistryKey RegComputer = Registry.LocalMachine;
-            RegistryKey RegKey = RegComputer.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\DeviceClasses\{a5dcbf10-6530-11d2-901f-00c04fb951ed}");
+            using RegistryKey RegKey = RegComputer.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\DeviceClasses\{a5dcbf10-6530-11d2-901f-00c04fb951ed}");
             if (RegKey != null)
             {
                 string[] subSubKeyNames = RegKey.GetSubKeyNames();
@@ -168,7 +168,7 @@ namespace DradeLin.WELSATRACore
                 {
                     if (subKeyName.ToUpperInvariant().Contains("VID_0525&PID_A4A7"))     //判断子键的名称
                     {
-                        RegistryKey key1 = RegKey.OpenSubKey(subKeyName, false);
+                        using RegistryKey key1 = RegKey.OpenSubKey(subKeyName, false);
                         if (key1 != null)
                         {
                             string[] deviceKeyNames = key1.GetSubKeyNames();
@@ -176,7 +176,7 @@ namespace DradeLin.WELSATRACore
                             {
                                 if (deviceKeyName.Contains("#"))
                                 {
-                                    RegistryKey key2 = key1.OpenSubKey(deviceKeyName, false);
+                                    using RegistryKey key2 = key1.OpenSubKey(deviceKeyName, false);
                                     if (key2 != null)
                                     {
                                         string[] deviceKeyNames1 = key2.GetSubKeyNames();
@@ -184,8 +184,8 @@ namespace DradeLin.WELSATRACore
                                         {
                                             if (deviceKeyName1.ToUpperInvariant().Contains("CONTROL"))
                                             {
-                                                RegistryKey key3 = key2.OpenSubKey(deviceKeyName1, false);
-                                                int i = (int)key3.GetValue("Linked", "");
+                                                using RegistryKey key3 = key2.OpenSubKey(deviceKeyName1, false);
+                                                int i = (int)key3.GetValue("Linked", 0);
 
                                                 return i;
                                             }

@@ -14,6 +14,6 @@ namespace ISP_WPF.Connecters
         public int cbSize;  // 结构体大小
         public Guid interfaceClassGuid;  // 设备接口的 GUID
         public int flags;  // 标志位
-        public int reserved;  // 保留字段
+        public IntPtr reserved;  // 保留字段
     }
 }
