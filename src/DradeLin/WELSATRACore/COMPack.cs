@@ -91,7 +91,7 @@ namespace DradeLin.WELSATRACore
                     // counter stays at zero until the next Pack_SendBuf call sets it again.
                     ClearRecCnt = true;
                     ComWriteTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
-                    Creat_PackEvent(11, 0, null);
+                    Creat_PackEvent((int)PackEventType.NoReturnData, 0, null);
                 }
             }
         }
@@ -329,14 +329,14 @@ namespace DradeLin.WELSATRACore
                         if (SendCommandType == 0x00)
                         {
                             ComWriteTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
-                            Creat_PackEvent(62, 7, null);
+                            Creat_PackEvent((int)PackEventTypeAPPUpdate.APPUpdata_Logic, 7, null);
                         }
                         break;
                     case 0xC1:
                         if (SendCommandType == 0x41)
                         {
                             ComWriteTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
-                            Creat_PackEvent(62, 6, null);
+                            Creat_PackEvent((int)PackEventTypeAPPUpdate.APPUpdata_Logic, 6, null);
                         }
                         break;
                     case 0x81:
@@ -365,7 +365,7 @@ namespace DradeLin.WELSATRACore
                             }
                             else
                             {
-                                Creat_PackEvent(62, 1, null);//App返回不一致
+                                Creat_PackEvent((int)PackEventTypeAPPUpdate.APPUpdata_Logic, 1, null);//App返回不一致
                             }
                         }
 
@@ -376,13 +376,13 @@ namespace DradeLin.WELSATRACore
                             if (RecDataFrame.data[0] == 0x01)
                             {
                                 ComWriteTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
-                                Creat_PackEvent(62, 2, null);//App返回结果正确；
+                                Creat_PackEvent((int)PackEventTypeAPPUpdate.APPUpdata_Logic, 2, null);//App返回结果正确；
                             }
                             else if (RecDataFrame.data[0] == 0x02)
                             {
                                 //app更新失败，发送起始帧失败
                                 ComWriteTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
-                                Creat_PackEvent(62, 1, null);//App返回不一致
+                                Creat_PackEvent((int)PackEventTypeAPPUpdate.APPUpdata_Logic, 1, null);//App返回不一致
                             }
                         }
                         break;
@@ -415,7 +415,7 @@ namespace DradeLin.WELSATRACore
                                     // 100, but not at 120.
                                     if ((SendBag % 50) == 0)
                                     {
-                                        Creat_PackEvent(63, (int)SendBag, (int)SendTotalBag);
+                                        Creat_PackEvent((int)PackEventTypeAPPUpdate.APPUpdata_Bag, (int)SendBag, (int)SendTotalBag);
                                     }
                                     SendBag++;
                                     // Packets are numbered from 1 to SendTotalBag, so passing the
@@ -424,7 +424,7 @@ namespace DradeLin.WELSATRACore
                                     // command 0x05.
                                     if (SendBag > SendTotalBag)
                                     {
-                                        Creat_PackEvent(62, 4, null);//app程序发送完成，并校验结果正确
+                                        Creat_PackEvent((int)PackEventTypeAPPUpdate.APPUpdata_Logic, 4, null);//app程序发送完成，并校验结果正确
                                         SendCommandType = 0x05;
                                         Pack_SendBuf(176, SendCommandType);
                                         Com_SendData(10000);//验证程序完整性，时间10s
@@ -439,14 +439,14 @@ namespace DradeLin.WELSATRACore
                                         }
                                         else
                                         {
-                                            Creat_PackEvent(62, 3, null);//app下载失败
+                                            Creat_PackEvent((int)PackEventTypeAPPUpdate.APPUpdata_Logic, 3, null);//app下载失败
                                         }
                                     }
 
                                 }
                                 else
                                 {
-                                    Creat_PackEvent(62, 3, null);//app下载失败
+                                    Creat_PackEvent((int)PackEventTypeAPPUpdate.APPUpdata_Logic, 3, null);//app下载失败
                                 }
                             }
                         }
@@ -457,12 +457,12 @@ namespace DradeLin.WELSATRACore
                             if (RecDataFrame.data[0] == 0x01)
                             {
                                 ComWriteTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
-                                Creat_PackEvent(62, 5, null);//App程序下载完成并且校验正确
+                                Creat_PackEvent((int)PackEventTypeAPPUpdate.APPUpdata_Logic, 5, null);//App程序下载完成并且校验正确
                             }
                             else if (RecDataFrame.data[0] == 0x02)
                             {
                                 ComWriteTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
-                                Creat_PackEvent(62, 3, null);//App下载完成，但校验错误
+                                Creat_PackEvent((int)PackEventTypeAPPUpdate.APPUpdata_Logic, 3, null);//App下载完成，但校验错误
                             }
                         }
                         break;
@@ -489,12 +489,12 @@ namespace DradeLin.WELSATRACore
                                 ComWriteTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
                                 if ((RecDataFrame.data[1] == HWVersion.ProductCategory) && (RecDataFrame.data[2] == HWVersion.ProductSubCategory) && (hwv == HWVersion.HardVersion))
                                 {
-                                    Creat_PackEvent(31, 1, null);//Server软件验证通过
+                                    Creat_PackEvent((int)PackEventTypeHWVer.HardWareLogic, (int)PackeEventEargsHWVer.Success_Write, null);//Server软件验证通过
                                 }
                                 else
                                 {
                                     //硬件版本号不一致
-                                    Creat_PackEvent(31, 2, 0xFF);//Server硬件不一致
+                                    Creat_PackEvent((int)PackEventTypeHWVer.HardWareLogic, (int)PackeEventEargsHWVer.Fail_Write, 0xFF);//Server硬件不一致
                                 }
                             }
                             else if (RecDataFrame.data[0] == 0x02)
@@ -506,16 +506,16 @@ namespace DradeLin.WELSATRACore
                                 {
                                     if ((RecDataFrame.data[1] == HWVersion.ProductCategory) && (RecDataFrame.data[2] == HWVersion.ProductSubCategory) && (hwv == HWVersion.HardVersion))
                                     {
-                                        Creat_PackEvent(31, 1, null);//Server软件验证通过
+                                        Creat_PackEvent((int)PackEventTypeHWVer.HardWareLogic, (int)PackeEventEargsHWVer.Success_Write, null);//Server软件验证通过
                                     }
                                     else
                                     {
-                                        Creat_PackEvent(31, 2, (int)RecDataFrame.data[5]);//Server硬件不一致
+                                        Creat_PackEvent((int)PackEventTypeHWVer.HardWareLogic, (int)PackeEventEargsHWVer.Fail_Write, (int)RecDataFrame.data[5]);//Server硬件不一致
                                     }
                                 }
                                 else
                                 {
-                                    Creat_PackEvent(31, 2, (int)RecDataFrame.data[5]);//Server硬件不一致
+                                    Creat_PackEvent((int)PackEventTypeHWVer.HardWareLogic, (int)PackeEventEargsHWVer.Fail_Write, (int)RecDataFrame.data[5]);//Server硬件不一致
                                 }
                             }
                         }
@@ -531,7 +531,7 @@ namespace DradeLin.WELSATRACore
                             hdversion.HardVersion = (ushort)(RecDataFrame.data[2] * 256 + RecDataFrame.data[3]);
                             hdversion.ProductCategory = RecDataFrame.data[0];
                             hdversion.ProductSubCategory = RecDataFrame.data[1];
-                            Creat_PackEvent(31, 3, hdversion);//获取SSH返回的硬件信息
+                            Creat_PackEvent((int)PackEventTypeHWVer.HardWareLogic, (int)PackeEventEargsHWVer.Success_Read, hdversion);//获取SSH返回的硬件信息
                         }
                         break;
                     default:
