@@ -47,7 +47,7 @@ namespace DradeLin.WELSATRACore
             RecOneBagData = false;
             SendBuf = new byte[1224];
             SendLen = 0;
-            ReadBuf = new byte[612];
+            ReadBuf = new byte[(int)WELSATRAFrame_DEFINE.TRAN_FRAME_SIZE];
             RecLen = 0;
             ReSendCnt = 0;
             ComPackLock = new object();
@@ -110,17 +110,17 @@ namespace DradeLin.WELSATRACore
         public bool Pack_SendBuf(byte type, byte command)
         {
             bool ret = true;
-            if (type == 176)
+            if (type == (byte)WELSATRAFrame_DEFINE.CODE_APPUPDATE)
             {
                 switch (command)
                 {
                     case 0x00:
                         lock (ComPackLock)
                         {
-                            SendDataFrame.srcPort = 165;
-                            SendDataFrame.targetPort = 161;
+                            SendDataFrame.srcPort = (byte)WELSATRAFrame_DEFINE.CODE_UPPER_APPUPDATE_PORT;
+                            SendDataFrame.targetPort = (byte)WELSATRAFrame_DEFINE.CODE_QL1601_DEVICE_PORT;
                             SendDataFrame.cmd = 0x00;
-                            SendDataFrame.businessType = 176;
+                            SendDataFrame.businessType = (byte)WELSATRAFrame_DEFINE.CODE_APPUPDATE;
                             SendDataFrame.datalen = 0;
                             SendLen = SendDataFrame.buildFullFrameStream(SendBuf);
                             SendCommandType = 0x00;
@@ -144,10 +144,10 @@ namespace DradeLin.WELSATRACore
                     case 0x01:
                         lock (ComPackLock)
                         {
-                            SendDataFrame.srcPort = 165;
-                            SendDataFrame.targetPort = 161;
+                            SendDataFrame.srcPort = (byte)WELSATRAFrame_DEFINE.CODE_UPPER_APPUPDATE_PORT;
+                            SendDataFrame.targetPort = (byte)WELSATRAFrame_DEFINE.CODE_QL1601_DEVICE_PORT;
                             SendDataFrame.cmd = 0x01;
-                            SendDataFrame.businessType = 176;
+                            SendDataFrame.businessType = (byte)WELSATRAFrame_DEFINE.CODE_APPUPDATE;
                             SendDataFrame.datalen = 0;
                             SendLen = SendDataFrame.buildFullFrameStream(SendBuf);
                             SendCommandType = 0x01;
@@ -158,10 +158,10 @@ namespace DradeLin.WELSATRACore
                     case 0x02:
                         lock (ComPackLock)
                         {
-                            SendDataFrame.srcPort = 165;
-                            SendDataFrame.targetPort = 161;
+                            SendDataFrame.srcPort = (byte)WELSATRAFrame_DEFINE.CODE_UPPER_APPUPDATE_PORT;
+                            SendDataFrame.targetPort = (byte)WELSATRAFrame_DEFINE.CODE_QL1601_DEVICE_PORT;
                             SendDataFrame.cmd = 0x02;
-                            SendDataFrame.businessType = 176;
+                            SendDataFrame.businessType = (byte)WELSATRAFrame_DEFINE.CODE_APPUPDATE;
                             byte appfwstrlen = (byte)APPFWHeader.appFirmWare.Length;
                             // The payload is category, subcategory, hardware version and name
                             // length, then the ASCII name. For a 10-character name, datalen is 14.
@@ -182,10 +182,10 @@ namespace DradeLin.WELSATRACore
                     case 0x03:
                         lock (ComPackLock)
                         {
-                            SendDataFrame.srcPort = 165;
-                            SendDataFrame.targetPort = 161;
+                            SendDataFrame.srcPort = (byte)WELSATRAFrame_DEFINE.CODE_UPPER_APPUPDATE_PORT;
+                            SendDataFrame.targetPort = (byte)WELSATRAFrame_DEFINE.CODE_QL1601_DEVICE_PORT;
                             SendDataFrame.cmd = 0x03;
-                            SendDataFrame.businessType = 176;
+                            SendDataFrame.businessType = (byte)WELSATRAFrame_DEFINE.CODE_APPUPDATE;
                             // Starting the image header resets the packet counter, so the first
                             // data packet sent after the 0x83 acknowledgement is packet 1.
                             SendBag = 1;
@@ -235,10 +235,10 @@ namespace DradeLin.WELSATRACore
                     case 0x04:
                         lock (ComPackLock)
                         {
-                            SendDataFrame.srcPort = 165;
-                            SendDataFrame.targetPort = 161;
+                            SendDataFrame.srcPort = (byte)WELSATRAFrame_DEFINE.CODE_UPPER_APPUPDATE_PORT;
+                            SendDataFrame.targetPort = (byte)WELSATRAFrame_DEFINE.CODE_QL1601_DEVICE_PORT;
                             SendDataFrame.cmd = 0x04;
-                            SendDataFrame.businessType = 176;
+                            SendDataFrame.businessType = (byte)WELSATRAFrame_DEFINE.CODE_APPUPDATE;
                             SendDataFrame.datalen = APPFWHeader.GetBagDataLen(SendBag);
                             if (SendDataFrame.datalen != 0)
                             {
@@ -261,10 +261,10 @@ namespace DradeLin.WELSATRACore
                     case 0x05:
                         lock (ComPackLock)
                         {
-                            SendDataFrame.srcPort = 165;
-                            SendDataFrame.targetPort = 161;
+                            SendDataFrame.srcPort = (byte)WELSATRAFrame_DEFINE.CODE_UPPER_APPUPDATE_PORT;
+                            SendDataFrame.targetPort = (byte)WELSATRAFrame_DEFINE.CODE_QL1601_DEVICE_PORT;
                             SendDataFrame.cmd = 0x05;
-                            SendDataFrame.businessType = 176;
+                            SendDataFrame.businessType = (byte)WELSATRAFrame_DEFINE.CODE_APPUPDATE;
                             SendDataFrame.datalen = 0;
                             SendLen = SendDataFrame.buildFullFrameStream(SendBuf);
                             SendCommandType = 0x05;
@@ -276,15 +276,15 @@ namespace DradeLin.WELSATRACore
                 }
 
             }
-            else if (type == 178)
+            else if (type == (byte)WELSATRAFrame_DEFINE.CODE_BUSINESS_TYPE_HARDWAREVERSION)
             {
                 switch (command)
                 {
                     case 0x01:
-                        SendDataFrame.srcPort = 163;
-                        SendDataFrame.targetPort = 161;
+                        SendDataFrame.srcPort = (byte)WELSATRAFrame_DEFINE.CODE_UPPER_MONITOR_PORT;
+                        SendDataFrame.targetPort = (byte)WELSATRAFrame_DEFINE.CODE_QL1601_DEVICE_PORT;
                         SendDataFrame.cmd = 0x01;
-                        SendDataFrame.businessType = 178;
+                        SendDataFrame.businessType = (byte)WELSATRAFrame_DEFINE.CODE_BUSINESS_TYPE_HARDWAREVERSION;
                         SendDataFrame.datalen = 4;
                         byte[] tembuf = new byte[4];
                         tembuf[0] = HWVersion.ProductCategory;
@@ -299,10 +299,10 @@ namespace DradeLin.WELSATRACore
                         ReSendCnt = 3;
                         break;
                     case 0x02:
-                        SendDataFrame.srcPort = 163;
-                        SendDataFrame.targetPort = 161;
+                        SendDataFrame.srcPort = (byte)WELSATRAFrame_DEFINE.CODE_UPPER_MONITOR_PORT;
+                        SendDataFrame.targetPort = (byte)WELSATRAFrame_DEFINE.CODE_QL1601_DEVICE_PORT;
                         SendDataFrame.cmd = 0x02;
-                        SendDataFrame.businessType = 178;
+                        SendDataFrame.businessType = (byte)WELSATRAFrame_DEFINE.CODE_BUSINESS_TYPE_HARDWAREVERSION;
                         SendDataFrame.datalen = 0;
                         SendLen = SendDataFrame.buildFullFrameStream(SendBuf);
                         SendCommandType = 0x02;
@@ -319,7 +319,7 @@ namespace DradeLin.WELSATRACore
         public void DecodeRecData(ushort reclen)
         {
             bool ret = false;
-            if ((RecDataFrame.srcPort == 161) && (RecDataFrame.targetPort == 165) && (RecDataFrame.businessType == 176))
+            if ((RecDataFrame.srcPort == (byte)WELSATRAFrame_DEFINE.CODE_QL1601_DEVICE_PORT) && (RecDataFrame.targetPort == (byte)WELSATRAFrame_DEFINE.CODE_UPPER_APPUPDATE_PORT) && (RecDataFrame.businessType == (byte)WELSATRAFrame_DEFINE.CODE_APPUPDATE))
             {
                 switch (RecDataFrame.cmd)
                 {
@@ -360,7 +360,7 @@ namespace DradeLin.WELSATRACore
                             if (!ischange)
                             {
                                 SendCommandType = 0x02;
-                                Pack_SendBuf(176, SendCommandType);
+                                Pack_SendBuf((byte)WELSATRAFrame_DEFINE.CODE_APPUPDATE, SendCommandType);
                                 Com_SendData(3000);
                             }
                             else
@@ -391,7 +391,7 @@ namespace DradeLin.WELSATRACore
                         {
                             ComWriteTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
                             SendCommandType = 0x04;
-                            Pack_SendBuf(176, SendCommandType);
+                            Pack_SendBuf((byte)WELSATRAFrame_DEFINE.CODE_APPUPDATE, SendCommandType);
                             // Erasing flash happens before the first packet is acknowledged, so
                             // this wait is longer than the 6 s used for later packets.
                             Com_SendData(10000);//擦除flash10秒，主要为了兼容低配置的设备
@@ -426,13 +426,13 @@ namespace DradeLin.WELSATRACore
                                     {
                                         Creat_PackEvent((int)PackEventTypeAPPUpdate.APPUpdata_Logic, 4, null);//app程序发送完成，并校验结果正确
                                         SendCommandType = 0x05;
-                                        Pack_SendBuf(176, SendCommandType);
+                                        Pack_SendBuf((byte)WELSATRAFrame_DEFINE.CODE_APPUPDATE, SendCommandType);
                                         Com_SendData(10000);//验证程序完整性，时间10s
                                     }
                                     else
                                     {
                                         SendCommandType = 0x04;
-                                        ret = Pack_SendBuf(176, SendCommandType);
+                                        ret = Pack_SendBuf((byte)WELSATRAFrame_DEFINE.CODE_APPUPDATE, SendCommandType);
                                         if (ret)
                                         {
                                             Com_SendData(6000);
@@ -470,7 +470,7 @@ namespace DradeLin.WELSATRACore
                         break;
                 }
             }
-            else if ((RecDataFrame.srcPort == 161) && (RecDataFrame.targetPort == 163) && (RecDataFrame.businessType == 178))
+            else if ((RecDataFrame.srcPort == (byte)WELSATRAFrame_DEFINE.CODE_QL1601_DEVICE_PORT) && (RecDataFrame.targetPort == (byte)WELSATRAFrame_DEFINE.CODE_UPPER_MONITOR_PORT) && (RecDataFrame.businessType == (byte)WELSATRAFrame_DEFINE.CODE_BUSINESS_TYPE_HARDWAREVERSION))
             {
                 switch (RecDataFrame.cmd)
                 {
@@ -555,10 +555,10 @@ namespace DradeLin.WELSATRACore
                 case 0:
                     // A frame starts with 0x10 0x02. Any other byte here is discarded until that
                     // pair is seen.
-                    if (RecData == 0x10)
+                    if (RecData == (byte)COMHeader.DLE)
                     {
                         RecDCnt = 0;
-                        ReadBuf[RecDCnt++] = 0x10;
+                        ReadBuf[RecDCnt++] = (byte)COMHeader.DLE;
                         RecCnt = 1;
                     }
                     else
@@ -567,9 +567,9 @@ namespace DradeLin.WELSATRACore
                     }
                     break;
                 case 1:
-                    if (RecData == 0x02)
+                    if (RecData == (byte)COMHeader.STX)
                     {
-                        ReadBuf[RecDCnt++] = 0x02;
+                        ReadBuf[RecDCnt++] = (byte)COMHeader.STX;
                         RecCnt = 2;
                     }
                     else
@@ -580,12 +580,12 @@ namespace DradeLin.WELSATRACore
                 case 2:
                     // A body that would overrun the 612-byte ReadBuf is dropped, and parsing waits
                     // for a new 0x10 0x02.
-                    if (RecDCnt < 612)
+                    if (RecDCnt < (uint)WELSATRAFrame_DEFINE.TRAN_FRAME_SIZE)
                     {
                         ReadBuf[RecDCnt++] = RecData;
                         // 0x10 inside the body is an escape marker. It is stored, and the
                         // following byte decides what happens.
-                        if (RecData == 0x10)
+                        if (RecData == (byte)COMHeader.DLE)
                         {
                             RecCnt = 3;
                         }
@@ -596,16 +596,16 @@ namespace DradeLin.WELSATRACore
                     }
                     break;
                 case 3:
-                    if (RecDCnt >= 612)
+                    if (RecDCnt >= (uint)WELSATRAFrame_DEFINE.TRAN_FRAME_SIZE)
                     {
                         RecCnt = 0;
                     }
-                    else if (RecData == 0x10)
+                    else if (RecData == (byte)COMHeader.DLE)
                     {
                         ReadBuf[RecDCnt++] = RecData;
                         RecCnt = 2;
                     }
-                    else if (RecData == 0x03)
+                    else if (RecData == (byte)COMHeader.ETX)
                     {
                         ReadBuf[RecDCnt++] = RecData;
                         RecLen = RecDCnt;
