@@ -64,7 +64,6 @@ namespace DradeLin.WELSATRACore
 
         public FWPacket()
         {
-            ;
         }
 
 
@@ -129,11 +128,9 @@ namespace DradeLin.WELSATRACore
 
             // Header layout: bytes 0..31 hold the title text, 32..35 the load address, 36..39 the
             // version, byte 45 the signed flag, and 48..307 the 260 bytes returned by ToBytes.
-            byte[] headerTmp = new byte[308];
-            headerTmp = br.ReadBytes(308);
+            byte[] headerTmp = br.ReadBytes(308);
 
-            byte[] head = new byte[32];
-            head = headerTmp.Take(32).ToArray();
+            byte[] head = headerTmp.Take(32).ToArray();
             string headstr = Encoding.Default.GetString(head);
             if (!headstr.Contains("Megahunt SCPU Firmware V1.1"))
             {
@@ -159,14 +156,12 @@ namespace DradeLin.WELSATRACore
 
             FWSection = SectionType.Flash;
 
-            header = new byte[260];
             header = headerTmp.Skip(48).Take(260).ToArray();
 
-            byte[] btmp = new byte[16];
-            btmp = br.ReadBytes(16);
+            byte[] tagBlock = br.ReadBytes(16);
 
             ASCIIEncoding ascii = new ASCIIEncoding();
-            string exinfo = ascii.GetString(btmp);
+            string exinfo = ascii.GetString(tagBlock);
             appCrc32 = 0x00;
             // Without a "WELSATRA_V" tag this is the oldest format, where the 16 bytes are a 4-byte
             // length followed by the first 12 payload bytes.
@@ -174,7 +169,7 @@ namespace DradeLin.WELSATRACore
             {
                 cFirmwareVersion = 0;
 
-                Length = BitConverter.ToUInt32(btmp.Take(4).ToArray(), 0);   //固件大小
+                Length = BitConverter.ToUInt32(tagBlock.Take(4).ToArray(), 0);   //固件大小
                 // EndAddress is inclusive: address 0x1000 with Length 0x100 gives 0x10FF.
                 EndAddress = (AddressUint + Length) - 1;
 
@@ -191,7 +186,7 @@ namespace DradeLin.WELSATRACore
                 byte[] fwbin = new byte[fwbinLen];
                 // The first 12 bytes came with the tag block, so they are copied in before the
                 // rest is read.
-                Array.Copy(btmp, 4, fwbin, 0, 12);
+                Array.Copy(tagBlock, 4, fwbin, 0, 12);
                 Array.Copy(br.ReadBytes((int)fwbinLen - 12), 0, fwbin, 12, fwbinLen - 12);
                 br.Close();
                 fs.Close();
@@ -210,20 +205,18 @@ namespace DradeLin.WELSATRACore
                     return false;
                 }
 
-                BinFileByte = new byte[Length];
                 BinFileByte = fwbin.Take((int)Length).ToArray();
 
-                byte[] bTmp = new byte[308 + Length];
+                byte[] crcData = new byte[308 + Length];
 
-                headerTmp.CopyTo(bTmp, 0);
-                BinFileByte.CopyTo(bTmp, 308);
+                headerTmp.CopyTo(crcData, 0);
+                BinFileByte.CopyTo(crcData, 308);
 
                 // The CRC covers the 308-byte header plus the decrypted payload, and sits in the 4
                 // bytes right after the payload.
-                btmp = fwbin.Skip((int)Length).Take(4).ToArray();
-                uint b_tmp = BitConverter.ToUInt32(btmp, 0);
-                uint b_tmp1 = (uint)crc32.GetCRC32(bTmp);
-                if (b_tmp != b_tmp1)
+                uint storedCrc = BitConverter.ToUInt32(fwbin.Skip((int)Length).Take(4).ToArray(), 0);
+                uint computedCrc = (uint)crc32.GetCRC32(crcData);
+                if (storedCrc != computedCrc)
                 {
                     Logger.Warn("固件装载错误！");
                     return false;
@@ -234,9 +227,8 @@ namespace DradeLin.WELSATRACore
             {
                 // V1.0 adds an 8-byte info block. Its word at offset 4 is the stored payload size.
                 cFirmwareVersion = 1;
-                byte[] temp_fwInfo = new byte[8];
-                temp_fwInfo = br.ReadBytes(8);
-                Length = BitConverter.ToUInt32(temp_fwInfo.Skip(4).Take(4).ToArray(), 0);   //固件大小
+                byte[] fwInfo = br.ReadBytes(8);
+                Length = BitConverter.ToUInt32(fwInfo.Skip(4).Take(4).ToArray(), 0);   //固件大小
                 EndAddress = (AddressUint + Length) - 1;
 
                 // 332 is 308 header bytes, 16 tag bytes and 8 info bytes. The file must match
@@ -257,7 +249,6 @@ namespace DradeLin.WELSATRACore
                     GC.Collect();
                 }
 
-                BinFileByte = new byte[Length];
                 BinFileByte = br.ReadBytes((int)Length);
 
                 UInt32 crc = br.ReadUInt32();
@@ -267,12 +258,12 @@ namespace DradeLin.WELSATRACore
 
                 // The CRC covers every byte of the file except its last 4, which hold the CRC
                 // itself.
-                byte[] bTmp = new byte[332 + Length];
-                headerTmp.CopyTo(bTmp, 0);
-                btmp.CopyTo(bTmp, 308);
-                temp_fwInfo.CopyTo(bTmp, 324);
-                BinFileByte.CopyTo(bTmp, 332);
-                UInt32 crc1 = (UInt32)crc32.GetCRC32(bTmp);
+                byte[] crcData = new byte[332 + Length];
+                headerTmp.CopyTo(crcData, 0);
+                tagBlock.CopyTo(crcData, 308);
+                fwInfo.CopyTo(crcData, 324);
+                BinFileByte.CopyTo(crcData, 332);
+                UInt32 crc1 = (UInt32)crc32.GetCRC32(crcData);
 
                 if (crc != crc1)
                 {
@@ -285,7 +276,7 @@ namespace DradeLin.WELSATRACore
                 if (isDecrypt)
                 {
                     // AES De-Encrpty
-                    Length = BitConverter.ToUInt32(temp_fwInfo.Skip(0).Take(4).ToArray(), 0);   //固件大小
+                    Length = BitConverter.ToUInt32(fwInfo.Take(4).ToArray(), 0);   //固件大小
                     EndAddress = (AddressUint + Length) - 1;
                     if (!AnalysisFirmWare(BinFileByte, BinFileByte.Length, BinFileByte))
                     {
@@ -299,11 +290,10 @@ namespace DradeLin.WELSATRACore
                 // V1.1 adds a third word, appCrc32, so the fixed part is 336 bytes. The checks are
                 // otherwise the same as for V1.0.
                 cFirmwareVersion = 2;
-                byte[] temp_fwInfo = new byte[12];
-                temp_fwInfo = br.ReadBytes(12);
-                Length = BitConverter.ToUInt32(temp_fwInfo.Skip(4).Take(4).ToArray(), 0);   //固件大小
+                byte[] fwInfo = br.ReadBytes(12);
+                Length = BitConverter.ToUInt32(fwInfo.Skip(4).Take(4).ToArray(), 0);   //固件大小
                 EndAddress = (AddressUint + Length) - 1;
-                appCrc32 = BitConverter.ToUInt32(temp_fwInfo.Skip(8).Take(4).ToArray(), 0);
+                appCrc32 = BitConverter.ToUInt32(fwInfo.Skip(8).Take(4).ToArray(), 0);
 
                 if (336 + Length + 4 != totallen || Length % 8 != 0)
                 {
@@ -319,7 +309,6 @@ namespace DradeLin.WELSATRACore
                     GC.Collect();
                 }
 
-                BinFileByte = new byte[Length];
                 BinFileByte = br.ReadBytes((int)Length);
 
                 UInt32 crc = br.ReadUInt32();
@@ -327,12 +316,12 @@ namespace DradeLin.WELSATRACore
                 br.Close();
                 fs.Close();
 
-                byte[] bTmp = new byte[336 + Length];
-                headerTmp.CopyTo(bTmp, 0);
-                btmp.CopyTo(bTmp, 308);
-                temp_fwInfo.CopyTo(bTmp, 324);
-                BinFileByte.CopyTo(bTmp, 336);
-                UInt32 crc1 = (UInt32)crc32.GetCRC32(bTmp);
+                byte[] crcData = new byte[336 + Length];
+                headerTmp.CopyTo(crcData, 0);
+                tagBlock.CopyTo(crcData, 308);
+                fwInfo.CopyTo(crcData, 324);
+                BinFileByte.CopyTo(crcData, 336);
+                UInt32 crc1 = (UInt32)crc32.GetCRC32(crcData);
 
                 if (crc != crc1)
                 {
@@ -343,7 +332,7 @@ namespace DradeLin.WELSATRACore
                 if (isDecrypt)
                 {
                     // AES De-Encrpty
-                    Length = BitConverter.ToUInt32(temp_fwInfo.Skip(0).Take(4).ToArray(), 0);  // 固件大小
+                    Length = BitConverter.ToUInt32(fwInfo.Take(4).ToArray(), 0);  // 固件大小
                     EndAddress = (AddressUint + Length) - 1;
                     if (!AnalysisFirmWare(BinFileByte, BinFileByte.Length, BinFileByte))
                     {
