@@ -46,13 +46,7 @@ namespace DradeLin.WELSATRACore
         /// </summary>
         public static string GetCultureType()
         {
-
-            int installedInputLanguages = InputLanguage.InstalledInputLanguages.Count;
-
-            InputLanguage l = InputLanguage.CurrentInputLanguage;
-            System.Globalization.CultureInfo ci = l.Culture;
-
-            return ci.Name;
+            return InputLanguage.CurrentInputLanguage.Culture.Name;
         }
 
         /// <summary>
@@ -76,21 +70,16 @@ namespace DradeLin.WELSATRACore
         /// HL0 to HL3 give the bytes from most to least significant: 0x12345678 gives 0x12, 0x34,
         /// 0x56 and 0x78.
         /// </summary>
-        public static byte INT32_4BYTE_HL0(System.UInt32 w) { return (byte)((System.UInt32)w >> 24 & 0xFF); }
-        public static byte INT32_4BYTE_HL1(System.UInt32 w) { return (byte)((System.UInt32)w >> 16 & 0xFF); }
-        public static byte INT32_4BYTE_HL2(System.UInt32 w) { return (byte)((System.UInt32)w >> 8 & 0xFF); }
+        public static byte INT32_4BYTE_HL0(System.UInt32 w) { return (byte)(w >> 24 & 0xFF); }
+        public static byte INT32_4BYTE_HL1(System.UInt32 w) { return (byte)(w >> 16 & 0xFF); }
+        public static byte INT32_4BYTE_HL2(System.UInt32 w) { return (byte)(w >> 8 & 0xFF); }
         public static byte INT32_4BYTE_HL3(System.UInt32 w) { return (byte)(w & 0xFF); }
         /// <summary>
         /// The version is held in tenths: 12 gives "V1.2" and 105 gives "V10.5".
         /// </summary>
         public static string UInt16_TO_StrVer(System.UInt16 ver)
         {
-            string strver;
-            strver = "V";
-            float fVer;
-            fVer = ver / (float)10;
-            strver += fVer.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
-            return strver;
+            return "V" + (ver / 10f).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
         }
         /// <summary>
         /// This is the inverse of UInt16_TO_StrVer. It drops the first character and multiplies by
@@ -98,15 +87,13 @@ namespace DradeLin.WELSATRACore
         /// </summary>
         public static UInt16 StrVer_TO_UInt16(string strver)
         {
-            UInt16 uiver = 0;
             strver = strver.Remove(0, 1);
 
             float floatVer = float.Parse(strver, System.Globalization.CultureInfo.InvariantCulture);
             floatVer *= 10;
             // Convert.ToUInt16 rounds rather than truncates, so a small float error in the product
             // does not lose a tenth.
-            uiver = Convert.ToUInt16(floatVer);
-            return uiver;
+            return Convert.ToUInt16(floatVer);
         }
 
         /// <summary>
@@ -163,31 +150,29 @@ namespace DradeLin.WELSATRACore
             using RegistryKey RegKey = RegComputer.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\DeviceClasses\{a5dcbf10-6530-11d2-901f-00c04fb951ed}");
             if (RegKey != null)
             {
-                string[] subSubKeyNames = RegKey.GetSubKeyNames();
-                foreach (string subKeyName in subSubKeyNames)    //遍历整个数组
+                string[] subKeyNames = RegKey.GetSubKeyNames();
+                foreach (string subKeyName in subKeyNames)    //遍历整个数组
                 {
                     if (subKeyName.ToUpperInvariant().Contains("VID_0525&PID_A4A7"))     //判断子键的名称
                     {
-                        using RegistryKey key1 = RegKey.OpenSubKey(subKeyName, false);
-                        if (key1 != null)
+                        using RegistryKey deviceKey = RegKey.OpenSubKey(subKeyName, false);
+                        if (deviceKey != null)
                         {
-                            string[] deviceKeyNames = key1.GetSubKeyNames();
+                            string[] deviceKeyNames = deviceKey.GetSubKeyNames();
                             foreach (string deviceKeyName in deviceKeyNames)
                             {
                                 if (deviceKeyName.Contains("#"))
                                 {
-                                    using RegistryKey key2 = key1.OpenSubKey(deviceKeyName, false);
-                                    if (key2 != null)
+                                    using RegistryKey instanceKey = deviceKey.OpenSubKey(deviceKeyName, false);
+                                    if (instanceKey != null)
                                     {
-                                        string[] deviceKeyNames1 = key2.GetSubKeyNames();
-                                        foreach (string deviceKeyName1 in deviceKeyNames1)
+                                        string[] instanceSubKeyNames = instanceKey.GetSubKeyNames();
+                                        foreach (string instanceSubKeyName in instanceSubKeyNames)
                                         {
-                                            if (deviceKeyName1.ToUpperInvariant().Contains("CONTROL"))
+                                            if (instanceSubKeyName.ToUpperInvariant().Contains("CONTROL"))
                                             {
-                                                using RegistryKey key3 = key2.OpenSubKey(deviceKeyName1, false);
-                                                int i = (int)key3.GetValue("Linked", 0);
-
-                                                return i;
+                                                using RegistryKey controlKey = instanceKey.OpenSubKey(instanceSubKeyName, false);
+                                                return (int)controlKey.GetValue("Linked", 0);
                                             }
                                         }
                                     }
