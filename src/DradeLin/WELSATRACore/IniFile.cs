@@ -29,8 +29,8 @@ namespace DradeLin.WELSATRACore
             string lpAppName, //INI文件中的一个字段名
             string lpKeyName, //lpAppName中的一个键名 
             string lpDefault, //读取不到字符串时返回的默认字符串
-            StringBuilder lpRetrunedString,  //读取到的字符串
-            int nSize,     //lpRetrunedString参数的大小，如果读取的字符串过长，将被截断
+            StringBuilder lpReturnedString,  //读取到的字符串
+            int nSize,     //lpReturnedString参数的大小，如果读取的字符串过长，将被截断
             string lpFileName //INI文件的完整路径
        );
 
@@ -47,7 +47,6 @@ namespace DradeLin.WELSATRACore
 
         public IniFile()
         {
-            ;
         }
 
         //读取整数值，使用系统自带的API
