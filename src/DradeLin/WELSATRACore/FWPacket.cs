@@ -215,7 +215,7 @@ namespace DradeLin.WELSATRACore
                 // The CRC covers the 308-byte header plus the decrypted payload, and sits in the 4
                 // bytes right after the payload.
                 uint storedCrc = BitConverter.ToUInt32(fwbin.Skip((int)Length).Take(4).ToArray(), 0);
-                uint computedCrc = (uint)crc32.GetCRC32(crcData);
+                uint computedCrc = crc32.GetCRC32(crcData);
                 if (storedCrc != computedCrc)
                 {
                     Logger.Warn("固件装载错误！");
@@ -251,7 +251,7 @@ namespace DradeLin.WELSATRACore
 
                 BinFileByte = br.ReadBytes((int)Length);
 
-                UInt32 crc = br.ReadUInt32();
+                UInt32 storedCrc = br.ReadUInt32();
 
                 br.Close();
                 fs.Close();
@@ -263,9 +263,9 @@ namespace DradeLin.WELSATRACore
                 tagBlock.CopyTo(crcData, 308);
                 fwInfo.CopyTo(crcData, 324);
                 BinFileByte.CopyTo(crcData, 332);
-                UInt32 crc1 = (UInt32)crc32.GetCRC32(crcData);
+                UInt32 computedCrc = crc32.GetCRC32(crcData);
 
-                if (crc != crc1)
+                if (storedCrc != computedCrc)
                 {
                     Logger.Warn("固件装载错误！");
                     return false;
@@ -311,7 +311,7 @@ namespace DradeLin.WELSATRACore
 
                 BinFileByte = br.ReadBytes((int)Length);
 
-                UInt32 crc = br.ReadUInt32();
+                UInt32 storedCrc = br.ReadUInt32();
 
                 br.Close();
                 fs.Close();
@@ -321,9 +321,9 @@ namespace DradeLin.WELSATRACore
                 tagBlock.CopyTo(crcData, 308);
                 fwInfo.CopyTo(crcData, 324);
                 BinFileByte.CopyTo(crcData, 336);
-                UInt32 crc1 = (UInt32)crc32.GetCRC32(crcData);
+                UInt32 computedCrc = crc32.GetCRC32(crcData);
 
-                if (crc != crc1)
+                if (storedCrc != computedCrc)
                 {
                     Logger.Warn("固件装载错误！");
                     return false;
